@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Marker whose position is where players spawn and respawn.
+/// </summary>
+public class PlayerStart : MonoBehaviour
+{
+    
+}
