@@ -32,6 +32,8 @@ public static class Program
         Engine.Reset();
         Scenes.Register();
         SceneManager.LoadScene("Select");
+        // The first frame builds the scene, the second starts it, so typed input finds it ready.
+        Engine.Frame();
         Engine.Frame();
     }
 

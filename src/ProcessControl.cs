@@ -91,7 +91,7 @@ public class ProcessControl : MonoBehaviour
         // Assumes two players indexed 0 and 1: the other one gets the point.
         m_PlayerScores.Value[1 - lostPlayer]++;
         
-        m_UI.SetSettle(lostPlayer);
+        m_UI.SetSettle(1 - lostPlayer);
         m_GameOnGoing = false;
     }
 
