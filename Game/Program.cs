@@ -110,9 +110,9 @@ public static class Program
         if (ui != null)
         {
             screen.Append($"timer {ui.timer.text}  score {ui.score.text}  time scale {Time.timeScale}\n");
-            foreach (var player in GameState.Players)
+            foreach (var input in Object.FindObjectsByType<PlayerInput>(FindObjectsSortMode.None).OrderBy(player => player.playerIndex))
             {
-                var input = player.GetComponent<PlayerInput>();
+                var player = input.gameObject;
                 var character = player.GetComponent<Character>();
                 var charge = player.GetComponent<PlayerCharge>();
                 var slider = ui.sodaSliders[input.playerIndex];
