@@ -84,10 +84,7 @@ namespace Unity.Cinemachine
     {
         public enum Stage
         {
-            Body,
-            Aim,
-            Noise,
-            Finalize
+            Body
         }
     }
 

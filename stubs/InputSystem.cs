@@ -262,7 +262,7 @@ namespace UnityEngine.InputSystem
         /// </summary>
         public static PlayerInput Instantiate(GameObject prefab, int playerIndex = -1, string controlScheme = null, int splitScreenIndex = -1, InputDevice pairWithDevice = null)
         {
-            var clone = Engine.Clone(prefab, false);
+            var clone = Engine.Clone(prefab);
             var player = clone.GetComponent<PlayerInput>();
             var taken = new List<PlayerInput>(FindObjectsByType<PlayerInput>(FindObjectsSortMode.None));
             while (playerIndex < 0 || taken.Exists(other => other != player && other.m_PlayerIndex == playerIndex))

@@ -85,7 +85,6 @@ namespace UnityEngine
 
     public struct ContactPoint2D
     {
-        public Vector2 point;
         public Vector2 normal;
         public float normalImpulse;
     }
@@ -216,9 +215,8 @@ namespace UnityEngine
                     float impulse = Separate(bodyA, bodyB, normal, radii - distance);
                     if (entered)
                     {
-                        Vector2 point = (Vector2)a.transform.position + normal * a.Radius;
-                        messages.Add((receiverA, "OnCollisionEnter2D", new Collision2D { collider = b, m_Contact = new ContactPoint2D { point = point, normal = -normal, normalImpulse = impulse } }));
-                        messages.Add((receiverB, "OnCollisionEnter2D", new Collision2D { collider = a, m_Contact = new ContactPoint2D { point = point, normal = normal, normalImpulse = impulse } }));
+                        messages.Add((receiverA, "OnCollisionEnter2D", new Collision2D { collider = b, m_Contact = new ContactPoint2D { normal = -normal, normalImpulse = impulse } }));
+                        messages.Add((receiverB, "OnCollisionEnter2D", new Collision2D { collider = a, m_Contact = new ContactPoint2D { normal = normal, normalImpulse = impulse } }));
                     }
                 }
             }

@@ -59,6 +59,7 @@ public class RoundTests
         Assert.Contains("== Select ==", Play.Lines("click Reselect", "wait 0.1", "show"));
         Assert.Single(Object.FindObjectsByType<SoundManager>(FindObjectsSortMode.None));
         Play.Tap("gamepad", "buttonSouth");
+        Assert.Contains("Selector1: options [Gamepad], choice Gamepad", Play.Lines("show"));
         Play.Tap("keyboard", "k");
         string screen = Play.Lines("show");
         Assert.Contains("score 0:0", screen);
