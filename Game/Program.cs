@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Text;
-using SubCamera;
 using TMPro;
 using Unity.Cinemachine;
 using UnityEngine;

@@ -16,8 +16,8 @@ using UnityEngine.UI;
 /// </summary>
 public static class Scenes
 {
-    public const int GroundLayer = 6;
-    public static readonly Vector3 PlayerStartPosition = new Vector3(0, 13, 0);
+    const int GroundLayer = 6;
+    static readonly Vector3 PlayerStartPosition = new Vector3(0, 13, 0);
 
     static InputActionAsset s_Controls;
 
