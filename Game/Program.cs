@@ -115,8 +115,13 @@ public static class Program
                 var character = player.GetComponent<Character>();
                 var charge = player.GetComponent<PlayerCharge>();
                 var slider = ui.sodaSliders[input.playerIndex];
-                string state = string.Join(" ", new[] { "grounded", "flying", "charging", "invulnerable" }.Where((flag, i) =>
-                    new[] { player.GetComponentInChildren<PhysicsCheck>().IsGround, character.IsFlying, charge.IsCharging, character.Invulnerable }[i]));
+                string state = string.Join(" ", new[]
+                {
+                    player.GetComponentInChildren<PhysicsCheck>().IsGround ? "grounded" : null,
+                    character.IsFlying ? "flying" : null,
+                    charge.IsCharging ? "charging" : null,
+                    character.Invulnerable ? "invulnerable" : null
+                }.Where(flag => flag != null));
                 string chargeBar = slider.fgImage.color.a > 0 ? slider.fgImage.fillAmount.ToString("F2") : "hidden";
                 screen.Append($"player {input.playerIndex + 1} ({input.currentControlScheme}): position {(Vector2)player.transform.position} angle {Signed(player.transform.eulerAngles.z)}"
                     + $" facing {(player.transform.localScale.x < 0 ? "left" : "right")} soda {slider.slider.value:F1}/{slider.slider.maxValue} charge bar {chargeBar}"

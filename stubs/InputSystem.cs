@@ -27,7 +27,7 @@ namespace UnityEngine.InputSystem
             device = this;
             foreach (string control in controls.Split(' '))
             {
-                m_Controls.Add(new InputControl { name = control, displayName = control, path = path + "/" + control, device = this });
+                m_Controls.Add(new InputControl { name = control, path = path + "/" + control, device = this });
             }
         }
 
@@ -55,8 +55,6 @@ namespace UnityEngine.InputSystem
         }
 
         public InputControl leftButton => this["leftButton"];
-
-        public InputControl rightButton => this["rightButton"];
     }
 
     public class Gamepad : InputDevice
@@ -199,7 +197,6 @@ namespace UnityEngine.InputSystem
 
     public class InputActionMap
     {
-        public string name;
         public readonly List<InputAction> actions = new List<InputAction>();
         public readonly List<InputBinding> bindings = new List<InputBinding>();
     }
@@ -219,7 +216,7 @@ namespace UnityEngine.InputSystem
             var asset = new InputActionAsset();
             foreach (var mapJson in JsonDocument.Parse(json).RootElement.GetProperty("maps").EnumerateArray())
             {
-                var map = new InputActionMap { name = Text(mapJson, "name") };
+                var map = new InputActionMap();
                 foreach (var actionJson in mapJson.GetProperty("actions").EnumerateArray())
                 {
                     map.actions.Add(new InputAction { name = Text(actionJson, "name"), type = Text(actionJson, "type") });

@@ -8,9 +8,7 @@ namespace UnityEngine
 {
     public enum RigidbodyType2D
     {
-        Dynamic,
-        Kinematic,
-        Static
+        Dynamic
     }
 
     public enum ForceMode2D
