@@ -75,16 +75,17 @@ public class SelectTests
     [Fact]
     public void PauseStopsTheRoundUntilPausedAgainOrResumed()
     {
-        Play.Match("gamepad buttonSouth");
+        Play.Match();
         string screen = Play.Tap("keyboard", "escape") + Play.Lines("show", "wait 1", "show");
         Assert.Equal(2, screen.Split("pause menu shown").Length - 1);
         Assert.Equal(2, screen.Split("timer 2.08  score 0:0  time scale 0").Length - 1);
 
-        Play.Tap("gamepad", "start");
+        Play.Tap("keyboard", "escape");
         Assert.Contains("pause menu hidden", Play.Lines("show"));
         Assert.Equal(1, Time.timeScale);
 
-        Play.Tap("keyboard", "escape");
+        Play.Tap("keyboard", "enter");
+        Assert.Contains("pause menu shown", Play.Lines("show"));
         Play.Lines("click Resume");
         Assert.Contains("pause menu hidden", Play.Lines("show"));
         Assert.Equal(1, Time.timeScale);
