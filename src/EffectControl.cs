@@ -54,8 +54,8 @@ public class EffectControl : MonoBehaviour
         var animator = m_Animators[effectName];
         animator.transform.position = position;
         animator.transform.eulerAngles = new Vector3(
-            animator.transform.rotation.x,
-            animator.transform.rotation.y,
+            animator.transform.eulerAngles.x,
+            animator.transform.eulerAngles.y,
             rotation);
 
         animator.SetTrigger(m_TriggerAnimHash);

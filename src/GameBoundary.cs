@@ -27,7 +27,7 @@ public class GameBoundary : MonoBehaviour
 
     private bool InCircle(Vector2 point)
     {
-        return Vector2.Distance(point, center) <= radius;
+        return Vector2.Distance(point, transform.position) <= radius;
     }
 
     private void Awake()

@@ -148,7 +148,7 @@ public class PlayerCharge : MonoBehaviour
         // 线性插值逼近转向角度
         float angle = Mathf.LerpAngle(m_CurrentPoopAngle, m_TargetPoopAngle, lerpSpeedRatio);
         // Snaps once within one degree so the lerp does not creep forever toward the target.
-        if (Mathf.Abs(m_TargetPoopAngle - angle) < 1f)
+        if (Mathf.Abs(Mathf.DeltaAngle(angle, m_TargetPoopAngle)) < 1f)
         {
             angle = m_TargetPoopAngle;
         }

@@ -24,8 +24,8 @@ public class Rigidbody2DRegister : MonoBehaviour
         get
         {
             return new Unity.Mathematics.float2x2(
-                Mathf.Cos(Angle), -Mathf.Sin(Angle),
-                Mathf.Sin(Angle), Mathf.Cos(Angle)); ;
+                Mathf.Cos(Angle * Mathf.Deg2Rad), Mathf.Sin(Angle * Mathf.Deg2Rad),
+                -Mathf.Sin(Angle * Mathf.Deg2Rad), Mathf.Cos(Angle * Mathf.Deg2Rad)); ;
         }
     }
 

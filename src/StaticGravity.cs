@@ -40,8 +40,7 @@ public class StaticGravity : MonoBehaviour
     /// <param name="targetRigidbody">目标刚体</param>
     public void UnregisterRigidbody(Rigidbody2D targetRigidbody)
     {
-        // Needs a prior registration, since the set is created only there.
-        m_Rigidbodieis.Remove(targetRigidbody);
+        m_Rigidbodieis?.Remove(targetRigidbody);
     }
 
     /// <summary>

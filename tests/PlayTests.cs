@@ -32,6 +32,9 @@ public class PlayTests
         Assert.True(Play.Position(0).x < start.x - 2);
         Assert.Equal(10.5f, Height(0), 1);
         Assert.Equal(-1, Play.Player(0).transform.localScale.x);
+        var register = Play.Of<Rigidbody2DRegister>(0);
+        Assert.Equal(register.VelocityX, register.Velocity.x, 2);
+        Assert.Equal(register.VelocityY, register.Velocity.y, 2);
         Play.Lines("release keyboard a", "wait 0.1");
         Vector2 stopped = Play.Position(0);
         Play.Lines("wait 0.5");
