@@ -36,9 +36,9 @@ public class PauseManager : MonoBehaviour
     /// </summary>
     public void stopGame()
     {
-        bool newACT = !pausemenu.activeSelf;
+        bool newActive = !pausemenu.activeSelf;
 
-        if (newACT == true)
+        if (newActive == true)
         {
             Time.timeScale = 0.0f;
         }
@@ -47,6 +47,6 @@ public class PauseManager : MonoBehaviour
             Time.timeScale = 1.0f;
         }
 
-        pausemenu.SetActive(newACT);
+        pausemenu.SetActive(newActive);
     }
 }

@@ -32,14 +32,14 @@ public class PlayerController : MonoBehaviour
     /// </summary>
     [SerializeField] private bool m_Moveable = true;
 
-    #region 当前属性r
+    #region 当前属性
 
     private float m_AttackSodaConsumption => GlobalSettings.SO.playerAttackSodaConsumption;
     private float m_MoveSpeed => GlobalSettings.SO.playerMoveSpeed;
     private float m_JumpForce => GlobalSettings.SO.playerJumpForce;
     [SerializeField]
     private int m_InputDirection;
-    public bool UpSiedDown => m_RbRegister.Up.y < 0f;
+    public bool UpsideDown => m_RbRegister.Up.y < 0f;
     private float m_OriginalScaleX;
 
     private float m_MaxSodaValue => GlobalSettings.SO.playerSodaValueMax;

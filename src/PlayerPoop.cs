@@ -9,7 +9,7 @@ using UnityEngine.Serialization;
 public class PlayerPoop : Attack
 {
     protected Rigidbody2D m_Rigidbody;
-    protected Character m_Charactor;
+    protected Character m_Character;
     protected PhysicsCheck m_PhysicsCheck;
     public AudioClip m_PoopSound;
 
@@ -73,13 +73,13 @@ public class PlayerPoop : Attack
     protected virtual void Awake()
     {
         m_Rigidbody = GetComponent<Rigidbody2D>();
-        m_Charactor = GetComponent<Character>();
+        m_Character = GetComponent<Character>();
         m_PhysicsCheck = GetComponentInChildren<PhysicsCheck>();
     }
 
     public virtual void Poop(float chargeTime, Vector2 poopDirection)
     {
-        m_Charactor.IsFlying = true;
+        m_Character.IsFlying = true;
         // Force is applied against the aim, so the player flies away from where the stick points.
         m_Rigidbody.AddForce((chargeTime * m_Force_K + m_Force_B) * -poopDirection);
         m_IsPoop = true;
@@ -109,19 +109,18 @@ public class PlayerPoop : Attack
         {
             if (collision.collider.CompareTag(attackTag) && other != null)
             {
-                if (other != m_Charactor)
+                if (other != m_Character)
                 {
                     // Reset on every hit so each hit measures only its own impulse.
                     m_SumImpulseVec = Vector2.zero;
                     for (int i = 0; i < collision.contactCount; i++)
                     {
-                        var x = collision.GetContact(i);
-                        m_SumImpulseVec += x.normal * x.normalImpulse;
+                        var contact = collision.GetContact(i);
+                        m_SumImpulseVec += contact.normal * contact.normalImpulse;
                     }
 
                     m_SumImpulse = m_SumImpulseVec.magnitude;
 
-                    Mathf.Abs(collision.GetContact(0).normalImpulse);
                     other.TryTakeDamage(this);
                     // Stops the attacker on impact so it does not keep pushing through the target.
                     m_Rigidbody.linearVelocity = Vector2.zero;

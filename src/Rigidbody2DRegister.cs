@@ -25,7 +25,7 @@ public class Rigidbody2DRegister : MonoBehaviour
         {
             return new Unity.Mathematics.float2x2(
                 Mathf.Cos(Angle * Mathf.Deg2Rad), Mathf.Sin(Angle * Mathf.Deg2Rad),
-                -Mathf.Sin(Angle * Mathf.Deg2Rad), Mathf.Cos(Angle * Mathf.Deg2Rad)); ;
+                -Mathf.Sin(Angle * Mathf.Deg2Rad), Mathf.Cos(Angle * Mathf.Deg2Rad));
         }
     }
 
@@ -43,8 +43,7 @@ public class Rigidbody2DRegister : MonoBehaviour
         set
         {
             // Keeps the Up component and replaces only the Right component.
-            var temp = Vector2.Dot(m_Rigidbody.linearVelocity, Up) * Up;
-            m_Rigidbody.linearVelocity = temp + value * Right;
+            m_Rigidbody.linearVelocity = Vector2.Dot(m_Rigidbody.linearVelocity, Up) * Up + value * Right;
         }
     }
     
@@ -53,8 +52,7 @@ public class Rigidbody2DRegister : MonoBehaviour
         get => Vector2.Dot(m_Rigidbody.linearVelocity, Up);
         set
         {
-            var temp = Vector2.Dot(m_Rigidbody.linearVelocity, Right) * Right;
-            m_Rigidbody.linearVelocity = temp + value * Up;
+            m_Rigidbody.linearVelocity = Vector2.Dot(m_Rigidbody.linearVelocity, Right) * Right + value * Up;
         }
     }
 

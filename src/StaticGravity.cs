@@ -9,7 +9,7 @@ using UnityEngine.Serialization;
 /// </summary>
 public class StaticGravity : MonoBehaviour
 {
-    private HashSet<Rigidbody2D> m_Rigidbodieis;
+    private HashSet<Rigidbody2D> m_Rigidbodies;
 
     #region 当前参数
 
@@ -28,9 +28,9 @@ public class StaticGravity : MonoBehaviour
     /// <param name="targetRigidbody">目标刚体</param>
     public void RegisterRigidbody(Rigidbody2D targetRigidbody)
     {
-        m_Rigidbodieis ??= new HashSet<Rigidbody2D>();
+        m_Rigidbodies ??= new HashSet<Rigidbody2D>();
         
-        m_Rigidbodieis.Add(targetRigidbody);
+        m_Rigidbodies.Add(targetRigidbody);
     }
 
     /// <summary>
@@ -40,7 +40,7 @@ public class StaticGravity : MonoBehaviour
     /// <param name="targetRigidbody">目标刚体</param>
     public void UnregisterRigidbody(Rigidbody2D targetRigidbody)
     {
-        m_Rigidbodieis?.Remove(targetRigidbody);
+        m_Rigidbodies?.Remove(targetRigidbody);
     }
 
     /// <summary>
@@ -57,13 +57,13 @@ public class StaticGravity : MonoBehaviour
     private void AddGravity(float deltaTime)
     {
         // The constant part of the force, computed once per step for all bodies.
-        var A = deltaTime * m_GravitationalConstant * m_Mass;
+        var forceConstant = deltaTime * m_GravitationalConstant * m_Mass;
         
-        if (m_Rigidbodieis == null)
+        if (m_Rigidbodies == null)
         {
             return;
         }
-        foreach (var rb in m_Rigidbodieis)
+        foreach (var rb in m_Rigidbodies)
         {
             // Destroyed and non-dynamic bodies are skipped; destroyed ones stay in the set.
             if (rb != null && rb.bodyType == RigidbodyType2D.Dynamic)
@@ -78,7 +78,7 @@ public class StaticGravity : MonoBehaviour
                 float distance = (rb.position - (Vector2)transform.position).magnitude * m_DistanceScale_K + m_DistanceScale_B;
                 
                 // Scaled by each body's own gravityScale and mass.
-                Vector2 force = A * rb.gravityScale * rb.mass / distance / distance * direction;
+                Vector2 force = forceConstant * rb.gravityScale * rb.mass / distance / distance * direction;
 
                 rb.AddForce(force);
             }

@@ -28,7 +28,7 @@ namespace PlayerInputSelector
             {
                 // Each prefab is paired with its saved device and scheme. The -1 values let
                 // PlayerInput choose the player index and split-screen slot.
-                var player = PlayerInput.Instantiate(playerPrefabs[index],
+                PlayerInput.Instantiate(playerPrefabs[index],
                     -1, m_Instances[index].inputScheme, -1, m_Instances[index].inputDevice);
             }
         }

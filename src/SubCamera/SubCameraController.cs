@@ -50,7 +50,7 @@ namespace SubCamera
 
                 // While this holds, Enable runs every fixed step and reassigns the targets each
                 // time.
-                if (alwaysOn || !m_MainCameraRect.Contains(info.player.transform.position) || info.player.UpSiedDown)
+                if (alwaysOn || !m_MainCameraRect.Contains(info.player.transform.position) || info.player.UpsideDown)
                 {
                     info.Enable();
                 }
